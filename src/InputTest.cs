@@ -34,7 +34,7 @@ public class InputTest : MonoBehaviour
             InputSystem.RegisterLayout(json);
         }
         // All three lists use the same DeviceItem prefab from Resources.
-        var prefab  = Resources.Load<GameObject>("DeviceItem") as GameObject;
+        var prefab = Resources.Load<GameObject>("DeviceItem");
         if(uiDevices)
         {
             foreach(var device in InputSystem.devices)
