@@ -18,7 +18,6 @@ public class CanardProcessor : InputProcessor<float>
     public override float Process(float value, InputControl control)
     {
         // Maps 0..1 to -1..1, so 0 gives -1, 0.5 gives 0 and 1 gives 1.
-        var v = 2 * value -1;
-        return v;
+        return 2 * value - 1;
     }
 }
