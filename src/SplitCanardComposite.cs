@@ -15,9 +15,9 @@ public class SplitCanardComposite : InputBindingComposite<float>
     {
         // Up is negated, so full up alone gives -1, full down alone gives +1, and both pressed
         // give 0.
-        var up = context.ReadValue<float>(this.up) * -1f;
-        var down = context.ReadValue<float>(this.down);
-        return up + down;
+        var upValue = context.ReadValue<float>(up) * -1f;
+        var downValue = context.ReadValue<float>(down);
+        return upValue + downValue;
     }
 
     public override float EvaluateMagnitude(ref InputBindingCompositeContext context)
